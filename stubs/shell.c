@@ -7,6 +7,7 @@
  */
 #include <ctype.h>
 #include <stdint.h>
+#include <string.h>
 
 #define SHGFI_SMALLICON 0x1
 #define SHGFI_OPENICON 0x2
